@@ -59,6 +59,10 @@ namespace Watson
             {
                 Close();
             };
+            btnNext.Click += delegate
+            {
+                Next();
+            };
             span.MouseLeftButtonUp += BtnOptionalHelp_Click;
             runWatsonOptionalHelp.MouseLeftButtonUp += (MouseButtonEventHandler)delegate
             {
@@ -91,11 +95,11 @@ namespace Watson
 
         private async void DoNext()
         {
-            if (currentState == WizardState.Index)
+            if (currentState == WizardState.Welcome)
             {
                 actionpanel.Visibility = Visibility.Collapsed;
                 errorpanel.Visibility = Visibility.Visible;
-                currentState = WizardState.OptionalIndex;
+                currentState = WizardState.Diagnostics;
                 btnWatsonOptionalHelp.IsEnabled = true;
                 // The checkbox is read here on the UI thread because Collect runs on a worker
                 // thread and may not touch controls directly.
@@ -111,7 +115,7 @@ namespace Watson
                 wtbpTaskBarItemInfo_Wizard.ProgressState = TaskbarItemProgressState.None;
                 Mouse.OverrideCursor = null;
             }
-            else if (currentState == WizardState.OptionalIndex)
+            else if (currentState == WizardState.Diagnostics)
             {
                 // CreateReport reads the error flag that the worker thread set during Collect.
                 CreateReport();
@@ -123,7 +127,7 @@ namespace Watson
                 taskDialog.MainIcon = TaskDialogIcon.Warning;
                 taskDialog.Footer = "";
                 TaskDialogButton taskDialogButton = taskDialog.ShowDialog(this);
-                currentState = WizardState.Finished;
+                currentState = WizardState.Finish;
                 Close();
             }
             AnimationWindowResize();
@@ -149,7 +153,7 @@ namespace Watson
             // panel 40 and caption 23 this gives 315. While collecting, the 2.5 factor makes it
             // 787.5.
             double val = mainpanel.ActualHeight + dpWatsonMainDockPanel.ActualHeight + SystemParameters.WindowCaptionHeight + 52.0;
-            if (currentState == WizardState.OptionalIndex)
+            if (currentState == WizardState.Diagnostics)
             {
                 val *= 2.5;
             }
@@ -219,7 +223,7 @@ namespace Watson
                 DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = i));
                 System.Threading.Thread.Sleep(random.Next(10, 50));
             }
-            Dispatcher.Invoke(new Action(Close));
+            Next();
         }
 
         private void AgentLogs()

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Watson
+{
+    public partial class App : Application
+    {
+    }
+}
