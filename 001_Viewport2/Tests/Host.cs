@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -87,11 +88,7 @@ namespace Viewport2.Tests
         {
             client.Dispose();
             listener.Stop();
-            foreach (SharedArray<float> array in Heights)
-            {
-                array.Dispose();
-            }
-            foreach (SharedArray<float> array in Colors)
+            foreach (SharedArray<float> array in Heights.Concat(Colors))
             {
                 array.Dispose();
             }
