@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Player;
 using UnityEngine;
 using UnityEngine.UI;
 using Viewport2.Assets.Scripts;
@@ -20,6 +21,11 @@ namespace Viewport2.Tests
             using Host host = new Host();
             host.Send("0x01");
             Assert.Equal("0x02", host.Receive());
+
+            // A viewport that finds no host listening quits at the end of its first frame.
+            host.StopListening();
+            ViewportScene.Build();
+            Assert.False(FrameLoop.Frame());
         }
 
         [Fact]
@@ -84,7 +90,7 @@ namespace Viewport2.Tests
             }
             host.Do("0x23");
             float[,] grid = Terrain.activeTerrain.terrainData.GetHeights(0, 0, 513, 513);
-            Assert.Equal(5 * 512 + 7, grid[512 - 5, 7]);
+            Assert.Equal(5 * 512 + 7, grid[512 - 5, 7 + 1]);
             Assert.Equal(grid[1, 7], grid[0, 7]);
             Assert.Equal(grid[9, 1], grid[9, 0]);
             Assert.False(Terrain.activeTerrain.drawHeightmap);

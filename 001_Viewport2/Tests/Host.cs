@@ -84,6 +84,11 @@ namespace Viewport2.Tests
             return replies;
         }
 
+        public void StopListening()
+        {
+            listener.Stop();
+        }
+
         public void Dispose()
         {
             client.Dispose();

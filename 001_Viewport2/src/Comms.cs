@@ -89,7 +89,10 @@ public class Comms : MonoBehaviour {
       pipe = new PipeService(port, 1024);
       pipe.OnRead += Pipe_OnRead;
     }
-    catch (Exception) { }
+    catch (Exception e) {
+      Debug.LogError(e.Message);
+      CleanExit();
+    }
     MakeTextures();
     Application.quitting += KillThreads;
   }
@@ -285,7 +288,7 @@ public class Comms : MonoBehaviour {
         path = "Meshes/Constant_LOD2";
         break;
     }
-    Resources.UnloadAsset(SURFACE.GetComponent<MeshFilter>().mesh);
+    Resources.UnloadAsset(SURFACE.GetComponent<MeshFilter>().sharedMesh);
     SURFACE.GetComponent<MeshFilter>().mesh = Resources.Load<Mesh>(path);
   }
 
@@ -347,7 +350,7 @@ public class Comms : MonoBehaviour {
     float[,] heightmap = new float[513, 513];
     for (int i = 0; i < 512; i++) {
       for (int j = 0; j < 512; j++) {
-        heightmap[512 - i, j] = heights[i * 512 + j];
+        heightmap[512 - i, j + 1] = heights[i * 512 + j];
       }
     }
     for (int i = 0; i < 513; i++) {

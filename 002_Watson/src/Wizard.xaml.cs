@@ -39,6 +39,8 @@ namespace Watson
 
         private double lastHeight = 456.0;
 
+        private System.Timers.Timer timer;
+
         internal static NLog.Logger log = NLog.LogManager.GetCurrentClassLogger();
 
         private static string NLOGFILE;
@@ -52,6 +54,10 @@ namespace Watson
         private void Wizard_Loaded(object sender, RoutedEventArgs e)
         {
             AnimationWindowResize();
+            Closed += delegate
+            {
+                timer.Dispose();
+            };
             NLogInit();
             actionpanel.Visibility = Visibility.Visible;
             errorpanel.Visibility = Visibility.Collapsed;
@@ -120,11 +126,11 @@ namespace Watson
                 // CreateReport reads the error flag that the worker thread set during Collect.
                 CreateReport();
                 TaskDialog taskDialog = new TaskDialog();
-                taskDialog.Content = "Watson ran into an error while trying to process and/or analyze the data. Click on the link below to view the log file and for more information about the error.\n\n\nThere will soon be a more intuitive solution in upcoming updates of Watson to resolve this issue.\n\n";
+                taskDialog.Content = error ? "Watson ran into an error while trying to process and/or analyze the data. Click on the link below to view the log file and for more information about the error.\n\n\nThere will soon be a more intuitive solution in upcoming updates of Watson to resolve this issue.\n\n" : "";
                 taskDialog.MainInstruction = "The report " + filename + " has been saved to your desktop.";
-                taskDialog.WindowTitle = "Finished with errors";
+                taskDialog.WindowTitle = error ? "Finished with errors" : "Finished without errors";
                 taskDialog.Buttons.Add(new TaskDialogButton(ButtonType.Ok));
-                taskDialog.MainIcon = TaskDialogIcon.Warning;
+                taskDialog.MainIcon = error ? TaskDialogIcon.Warning : TaskDialogIcon.Information;
                 taskDialog.Footer = "";
                 TaskDialogButton taskDialogButton = taskDialog.ShowDialog(this);
                 currentState = WizardState.Finish;
@@ -136,9 +142,10 @@ namespace Watson
         private void AnimationWindowResize()
         {
             // Elapsed fires on a thread-pool thread, so the resize is marshalled to the
-            // dispatcher. With AutoReset the height is recomputed every 1228 ms, and each call
-            // starts its own timer.
-            System.Timers.Timer timer = new System.Timers.Timer(1228.0);
+            // dispatcher. With AutoReset the height is recomputed every 1228 ms. Each call replaces
+            // the timer of the call before, and the window disposes the last one when it closes.
+            timer?.Dispose();
+            timer = new System.Timers.Timer(1228.0);
             timer.AutoReset = true;
             timer.Elapsed += (ElapsedEventHandler)delegate (object ss, ElapsedEventArgs ee)
             {
@@ -220,7 +227,8 @@ namespace Watson
             // progress.
             for (int i = 0; i < 100; i++)
             {
-                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = i));
+                int step = i;
+                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
                 System.Threading.Thread.Sleep(random.Next(10, 50));
             }
             Next();
@@ -249,7 +257,7 @@ namespace Watson
                 ProcessStartInfo processStartInfo = new ProcessStartInfo(Wizard.CommonData + "\\mswsar.exe");
                 // The installer runs silently into agentpath\temp. The ini written above holds
                 // only the machine name.
-                processStartInfo.Arguments = "/VERYSILENT /SUPRESSMSGBOXES /DIR=\"" + Updater.agentpath + "\\temp\"";
+                processStartInfo.Arguments = "/VERYSILENT /SUPPRESSMSGBOXES /DIR=\"" + Updater.agentpath + "\\temp\"";
                 processStartInfo.UseShellExecute = false;
                 processStartInfo.CreateNoWindow = false;
                 // Redirecting output requires UseShellExecute = false.
@@ -281,12 +289,15 @@ namespace Watson
             System.Threading.Thread thread = new System.Threading.Thread((ParameterizedThreadStart)delegate
             {
                 char[] buffer = new char[32];
-                while (textReaderStream.Read(buffer, 0, buffer.Length) > 0)
+                int count;
+                while ((count = textReaderStream.Read(buffer, 0, buffer.Length)) > 0)
                 {
+                    // Copied before queuing, as the next Read overwrites the buffer.
+                    string chunk = new string(buffer, 0, count);
                     targetContentControl.Dispatcher.InvokeAsync(delegate
                     {
                         // All output piles up in the static con, and only the last line is shown.
-                        System.Text.StringBuilder stringBuilder = con.Append(new string(buffer));
+                        System.Text.StringBuilder stringBuilder = con.Append(chunk);
                         string text = con.ToString();
                         string[] separator = new string[1] { Environment.NewLine };
                         string text2 = text.Split(separator, StringSplitOptions.RemoveEmptyEntries).Last();
@@ -421,7 +432,8 @@ namespace Watson
                     // traffic.
                     if (index.ToString().EndsWith("00"))
                     {
-                        DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = index));
+                        int step = index;
+                        DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
                     }
                 }
                 // Writes an empty file when no entry matches.

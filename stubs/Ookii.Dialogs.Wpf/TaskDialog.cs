@@ -13,7 +13,8 @@ namespace Ookii.Dialogs.Wpf
 
     public enum TaskDialogIcon
     {
-        Warning
+        Warning,
+        Information
     }
 
     public class TaskDialogButton
@@ -54,7 +55,7 @@ namespace Ookii.Dialogs.Wpf
         public TaskDialogButton ShowDialog(Window owner)
         {
             string text = string.Join("\n\n", new[] { MainInstruction, Content, ExpandedInformation, Footer }.Where(part => !string.IsNullOrEmpty(part)));
-            MessageBoxImage image = MainIcon == TaskDialogIcon.Warning ? MessageBoxImage.Warning : MessageBoxImage.None;
+            MessageBoxImage image = MainIcon == TaskDialogIcon.Warning ? MessageBoxImage.Warning : MainIcon == TaskDialogIcon.Information ? MessageBoxImage.Information : MessageBoxImage.None;
             MessageBox.Show(owner, text, WindowTitle, MessageBoxButton.OK, image);
             return Buttons.FirstOrDefault(button => button.ButtonType == ButtonType.Ok);
         }

@@ -83,9 +83,14 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// Nothing is drawn, so mesh is the shared mesh itself, not a copy of it.
+    /// </summary>
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
+
+        public Mesh sharedMesh => mesh;
     }
 
     /// <summary>
