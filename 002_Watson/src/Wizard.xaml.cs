@@ -7,7 +7,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -70,7 +69,7 @@ namespace Watson
                 Next();
             };
             span.MouseLeftButtonUp += BtnOptionalHelp_Click;
-            runWatsonOptionalHelp.MouseLeftButtonUp += (MouseButtonEventHandler)delegate
+            runWatsonOptionalHelp.MouseLeftButtonUp += delegate
             {
                 Process.Start(NLOGFILE);
             };
@@ -89,14 +88,14 @@ namespace Watson
             taskDialog.EnableHyperlinks = true;
             taskDialog.Footer = "<a href='" + NLOGFILE + "'>Watson log file</a>";
             taskDialog.Buttons.Add(new TaskDialogButton(ButtonType.Ok));
-            TaskDialogButton taskDialogButton = taskDialog.ShowDialog(this);
+            taskDialog.ShowDialog(this);
         }
 
         public void Next()
         {
             // Callers on any thread can use this, because DoNext touches controls and must run on
             // the window's dispatcher.
-            DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(DoNext));
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(DoNext));
         }
 
         private async void DoNext()
@@ -114,8 +113,7 @@ namespace Watson
                 Mouse.OverrideCursor = Cursors.Wait;
                 // Collect blocks on file I/O, process waits and sleeps, so it runs off the UI
                 // thread. Every control update inside it is queued through the Dispatcher.
-                Task task = Task.Factory.StartNew(() => Collect());
-                await task;
+                await Task.Factory.StartNew(() => Collect());
                 // After the await this resumes on the UI thread, so taskbar and cursor can be
                 // reset directly.
                 wtbpTaskBarItemInfo_Wizard.ProgressState = TaskbarItemProgressState.None;
@@ -132,7 +130,7 @@ namespace Watson
                 taskDialog.Buttons.Add(new TaskDialogButton(ButtonType.Ok));
                 taskDialog.MainIcon = error ? TaskDialogIcon.Warning : TaskDialogIcon.Information;
                 taskDialog.Footer = "";
-                TaskDialogButton taskDialogButton = taskDialog.ShowDialog(this);
+                taskDialog.ShowDialog(this);
                 currentState = WizardState.Finish;
                 Close();
             }
@@ -147,9 +145,9 @@ namespace Watson
             timer?.Dispose();
             timer = new System.Timers.Timer(1228.0);
             timer.AutoReset = true;
-            timer.Elapsed += (ElapsedEventHandler)delegate (object ss, ElapsedEventArgs ee)
+            timer.Elapsed += delegate
             {
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(DoWindows_Animation));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(DoWindows_Animation));
             };
             timer.Start();
         }
@@ -205,7 +203,7 @@ namespace Watson
             {
                 // Without the extra option, the agent and event-log rows show as unchecked with a
                 // "Done" tooltip.
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SKIPPED));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SKIPPED));
             }
             if (moreinfo)
             {
@@ -221,14 +219,14 @@ namespace Watson
             FwRulesX();
             // Runs after Agent() so logs the installer just wrote are included.
             AgentLogs();
-            DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(PROGRESSINIT));
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(PROGRESSINIT));
             Random random = new Random();
             // The final 100 steps of 10 to 50 ms each add roughly 1 to 5 seconds of purely visual
             // progress.
             for (int i = 0; i < 100; i++)
             {
                 int step = i;
-                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
                 System.Threading.Thread.Sleep(random.Next(10, 50));
             }
             Next();
@@ -262,21 +260,20 @@ namespace Watson
                 processStartInfo.CreateNoWindow = false;
                 // Redirecting output requires UseShellExecute = false.
                 processStartInfo.RedirectStandardOutput = true;
-                ProcessStartInfo start = processStartInfo;
                 Process process = new Process();
-                process.StartInfo = start;
-                bool flag = process.Start();
+                process.StartInfo = processStartInfo;
+                process.Start();
                 // The output is drained on its own thread before WaitForExit, so the child cannot
                 // stall on a full pipe buffer.
                 ReadToContentControl(process.StandardOutput, errorCheck2);
                 process.WaitForExit();
                 // AGENTDONE copies install.log on the UI thread. Because it is queued, it may run
                 // after later collection steps have started.
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(AGENTDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(AGENTDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(AGENTError));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(AGENTError));
                 log.Error(ex);
                 error = true;
             }
@@ -297,7 +294,7 @@ namespace Watson
                     targetContentControl.Dispatcher.InvokeAsync(delegate
                     {
                         // All output piles up in the static con, and only the last line is shown.
-                        System.Text.StringBuilder stringBuilder = con.Append(chunk);
+                        con.Append(chunk);
                         string text = con.ToString();
                         string[] separator = new string[1] { Environment.NewLine };
                         string text2 = text.Split(separator, StringSplitOptions.RemoveEmptyEntries).Last();
@@ -344,11 +341,11 @@ namespace Watson
                 };
                 // Blocks the collect thread until every kill attempt finishes.
                 Task.Factory.StartNew(action).Wait();
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SERVICESDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SERVICESDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SERVICESError));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SERVICESError));
                 log.Error(ex);
                 error = true;
             }
@@ -360,11 +357,11 @@ namespace Watson
             {
                 Directory.CreateDirectory(path + "\\AppLogs");
                 CopyApps(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Watson\\Logs", path + "\\AppLogs", true);
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(APPLOGSDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(APPLOGSDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(APPLOGSError));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(APPLOGSError));
                 log.Error(ex);
                 error = true;
             }
@@ -377,13 +374,13 @@ namespace Watson
                 File.WriteAllText(path + "\\SysInfo.txt", Watson.Hardware.HardwareInfo.GetSN(true));
                 if (!File.Exists(path + "\\SysInfo.txt"))
                 {
-                    DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFOERROR));
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFOERROR));
                 }
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFODONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFODONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFOX));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFOX));
                 log.Error(ex);
                 error = true;
             }
@@ -391,7 +388,7 @@ namespace Watson
             {
                 // Always resets the bar to determinate at 0 before the event-log step sets its own
                 // maximum.
-                DispatcherOperation dispatcherOperation4 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFONOTE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SYSINFONOTE));
             }
         }
 
@@ -407,7 +404,7 @@ namespace Watson
                 int count = entries.Count;
                 System.Text.StringBuilder s = new System.Text.StringBuilder();
                 DateTime now = DateTime.Now;
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Maximum = count));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Maximum = count));
                 foreach (EventLogEntry item in entries)
                 {
                     TimeSpan timeSpan = now - item.TimeGenerated;
@@ -433,16 +430,16 @@ namespace Watson
                     if (index.ToString().EndsWith("00"))
                     {
                         int step = index;
-                        DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
+                        Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => pbStatus.Value = step));
                     }
                 }
                 // Writes an empty file when no entry matches.
                 File.WriteAllText(path + "\\SysEventlog.txt", s.ToString());
-                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SysEventlogDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SysEventlogDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation4 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SysEventlogERROR));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SysEventlogERROR));
                 log.Error(ex);
                 error = true;
             }
@@ -450,7 +447,7 @@ namespace Watson
 
         private void Logfiles()
         {
-            DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LogfilesX));
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LogfilesX));
             try
             {
                 string[] files = Directory.GetFiles(DataPath + "\\Logs");
@@ -468,11 +465,11 @@ namespace Watson
                         File.Copy(text, path + Path.GetFileName(text));
                     }
                 }
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LOGSDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LOGSDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation3 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LOGSError));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LOGSError));
                 log.Error(ex);
                 error = true;
             }
@@ -494,11 +491,11 @@ namespace Watson
                 // their paths are written, one per line, not their contents.
                 string[] value = Directory.GetFiles(text, searchPattern, SearchOption.AllDirectories);
                 File.WriteAllLines(path + "\\FWrules.txt", value);
-                DispatcherOperation dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FWRULESDONE));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FWRULESDONE));
             }
             catch (Exception ex)
             {
-                DispatcherOperation dispatcherOperation2 = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FWRULESError));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FWRULESError));
                 log.Error(ex);
                 error = true;
             }
@@ -516,7 +513,7 @@ namespace Watson
             DirectoryInfo[] directories = directoryInfo.GetDirectories();
             if (!Directory.Exists(targetDirectory))
             {
-                DirectoryInfo directoryInfo2 = Directory.CreateDirectory(targetDirectory);
+                Directory.CreateDirectory(targetDirectory);
             }
             FileInfo[] files = directoryInfo.GetFiles();
             for (int i = 0; i < files.Length; i++)
@@ -525,7 +522,7 @@ namespace Watson
                 string text = Path.Combine(targetDirectory, fileInfo.Name);
                 // Existing target files are overwritten, so repeated copies into the same folder
                 // do not fail.
-                FileInfo fileInfo2 = fileInfo.CopyTo(text, true);
+                fileInfo.CopyTo(text, true);
             }
             if (recursive)
             {
@@ -546,10 +543,9 @@ namespace Watson
             NLog.Targets.FileTarget fileTarget = new NLog.Targets.FileTarget("File");
             fileTarget.FileName = NLOGFILE;
             fileTarget.Layout = "${longdate} ${level:uppercase=true} ${message}";
-            NLog.Targets.FileTarget target = fileTarget;
             // Only Info through Fatal reach the file. Assigning the configuration replaces any
             // previous one.
-            loggingConfiguration.AddRule(NLog.LogLevel.Info, NLog.LogLevel.Fatal, target, "*");
+            loggingConfiguration.AddRule(NLog.LogLevel.Info, NLog.LogLevel.Fatal, fileTarget, "*");
             NLog.LogManager.Configuration = loggingConfiguration;
         }
 

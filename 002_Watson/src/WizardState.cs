@@ -1,7 +1,5 @@
 namespace Watson
 {
-  using global::Watson;
-
   /// <summary>
   /// Members follow the page order; Welcome is 0, so it is the default value.
   /// </summary>
