@@ -157,17 +157,17 @@ namespace Watson
             // The 52 covers margins and borders the panel heights omit. With mainpanel 200, dock
             // panel 40 and caption 23 this gives 315. While collecting, the 2.5 factor makes it
             // 787.5.
-            double val = mainpanel.ActualHeight + dpWatsonMainDockPanel.ActualHeight + SystemParameters.WindowCaptionHeight + 52.0;
+            double height = mainpanel.ActualHeight + dpWatsonMainDockPanel.ActualHeight + SystemParameters.WindowCaptionHeight + 52.0;
             if (currentState == WizardState.Diagnostics)
             {
-                val *= 2.5;
+                height *= 2.5;
             }
             // The animation starts from lastHeight rather than ActualHeight. The 456 default
             // matches the Height in the XAML, so the first run has no jump.
-            DoubleAnimation animation = new DoubleAnimation(this.lastHeight, val, new System.Windows.Duration(new TimeSpan(0, 0, 0, 0, 500)));
+            DoubleAnimation animation = new DoubleAnimation(this.lastHeight, height, new System.Windows.Duration(new TimeSpan(0, 0, 0, 0, 500)));
             animation.DecelerationRatio = 0.9;
             // Stored so the next tick animates from where this one ends.
-            this.lastHeight = val;
+            this.lastHeight = height;
             base.BeginAnimation(HeightProperty, animation);
         }
 
@@ -295,14 +295,14 @@ namespace Watson
                     {
                         // All output piles up in the static con, and only the last line is shown.
                         con.Append(chunk);
-                        string text = con.ToString();
+                        string output = con.ToString();
                         string[] separator = new string[1] { Environment.NewLine };
-                        string text2 = text.Split(separator, StringSplitOptions.RemoveEmptyEntries).Last();
+                        string lastLine = output.Split(separator, StringSplitOptions.RemoveEmptyEntries).Last();
                         // Fragments of a single character or whitespace are not shown, so the
                         // label keeps its last meaningful line.
-                        if (!string.IsNullOrWhiteSpace(text2) && text2.Length > 1)
+                        if (!string.IsNullOrWhiteSpace(lastLine) && lastLine.Length > 1)
                         {
-                            targetContentControl.Content = text2;
+                            targetContentControl.Content = lastLine;
                         }
                     });
                 }
@@ -453,8 +453,8 @@ namespace Watson
                 string[] files = Directory.GetFiles(DataPath + "\\Logs");
                 for (int i = 0; i < files.Length; i++)
                 {
-                    string text = files[i];
-                    DateTime dateTime = new FileInfo(text).LastAccessTime;
+                    string file = files[i];
+                    DateTime dateTime = new FileInfo(file).LastAccessTime;
                     DateTime now = DateTime.Now;
                     // TimeSpan(3, 24, 3, 46) is 3 days + 24 h + 3 min + 46 s, that is 4 days 0 h 3
                     // min 46 s. The test uses last access time, not last write time.
@@ -462,7 +462,7 @@ namespace Watson
                     {
                         // Copies into the report root without overwrite. The first clash throws
                         // and ends the loop, so the remaining files are not copied.
-                        File.Copy(text, path + Path.GetFileName(text));
+                        File.Copy(file, path + Path.GetFileName(file));
                     }
                 }
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(LOGSDONE));
@@ -480,17 +480,17 @@ namespace Watson
             try
             {
                 string searchPattern = "Watson";
-                string text = DataPath;
+                string folder = DataPath;
                 // A null DataPath becomes "", which Directory.GetFiles rejects with an
                 // ArgumentException that the catch handles.
-                if (text == null)
+                if (folder == null)
                 {
-                    text = "";
+                    folder = "";
                 }
                 // Without wildcards the pattern matches only files named exactly "Watson". Only
                 // their paths are written, one per line, not their contents.
-                string[] value = Directory.GetFiles(text, searchPattern, SearchOption.AllDirectories);
-                File.WriteAllLines(path + "\\FWrules.txt", value);
+                string[] files = Directory.GetFiles(folder, searchPattern, SearchOption.AllDirectories);
+                File.WriteAllLines(path + "\\FWrules.txt", files);
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FWRULESDONE));
             }
             catch (Exception ex)
@@ -519,17 +519,17 @@ namespace Watson
             for (int i = 0; i < files.Length; i++)
             {
                 FileInfo fileInfo = files[i];
-                string text = Path.Combine(targetDirectory, fileInfo.Name);
+                string targetFile = Path.Combine(targetDirectory, fileInfo.Name);
                 // Existing target files are overwritten, so repeated copies into the same folder
                 // do not fail.
-                fileInfo.CopyTo(text, true);
+                fileInfo.CopyTo(targetFile, true);
             }
             if (recursive)
             {
-                foreach (DirectoryInfo directoryInfo3 in directories)
+                foreach (DirectoryInfo subdirectory in directories)
                 {
-                    string text2 = Path.Combine(targetDirectory, directoryInfo3.Name);
-                    CopyApps(directoryInfo3.FullName, text2, true);
+                    string targetSubdirectory = Path.Combine(targetDirectory, subdirectory.Name);
+                    CopyApps(subdirectory.FullName, targetSubdirectory, true);
                 }
             }
         }
