@@ -94,7 +94,7 @@ public class Comms : MonoBehaviour {
       CleanExit();
     }
     MakeTextures();
-    Application.quitting += KillThreads;
+    Application.quitting += CloseBuffers;
   }
   private void Update() {
     ProcessKeyStrokes();
@@ -364,8 +364,7 @@ public class Comms : MonoBehaviour {
 
   private void SetColor(string channel) {
     try {
-      int sizeIndex = BufferIndex;
-      float[] colors = colorBuffer[sizeIndex].ToArray<float>();
+      float[] colors = colorBuffer[BufferIndex].ToArray<float>();
       Texture2D tex = GetTexture(TerrainSize);
       int index = 0;
       var data = tex.GetRawTextureData<Color32>();
@@ -455,11 +454,11 @@ public class Comms : MonoBehaviour {
   private void Animate(int animType, float rot) {
     //rot type
     if (animType == 0) {
-      SURFACE.gameObject.transform.eulerAngles = new Vector3(0, rot, 0);
+      SURFACE.transform.eulerAngles = new Vector3(0, rot, 0);
     }
     //move type
     if (animType == 1) {
-      SURFACE.gameObject.transform.position = new Vector3(0, 0.001f, rot);
+      SURFACE.transform.position = new Vector3(0, 0.001f, rot);
     }
   }
   private void ToggleErosionStudio(bool b) {
@@ -605,12 +604,12 @@ public class Comms : MonoBehaviour {
   }
 
   private void SetProgress(float progress) {
-    ProgressBar.gameObject.SetActive(progress != 0);
+    ProgressBar.SetActive(progress != 0);
     ProgressBar.GetComponent<Slider>().value = progress;
   }
 
   private void SetTotalProgress(float progress) {
-    TotalProgressBar.gameObject.SetActive(progress != 0);
+    TotalProgressBar.SetActive(progress != 0);
     TotalProgressBar.GetComponent<Slider>().value = progress;
   }
 
@@ -624,7 +623,7 @@ public class Comms : MonoBehaviour {
     pipe.Send("0x00|" + text);
   }
 
-  private void KillThreads() {
+  private void CloseBuffers() {
     if (buffer != null)
       foreach (var buff in buffer) {
         buff?.Close();

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public GameObject gameObject => this;
-
         public bool activeSelf { get; private set; } = true;
 
         public void SetActive(bool value)
