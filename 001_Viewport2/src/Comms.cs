@@ -61,7 +61,7 @@ public class Comms : MonoBehaviour {
   // Use this for initialization
   private void Start() {
     CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
-    Application.targetFrameRate = 30;
+    Application.targetFrameRate = targetFPS;
     Screen.fullScreenMode = FullScreenMode.Windowed;
     var args = Environment.GetCommandLineArgs();
     if (args.Any(c => c.Contains("guid:"))) {
